@@ -237,6 +237,7 @@ public class UIcontroller : MonoBehaviour
 	public void onPause()
 	{
 		GameManager.getInstance().m_Car.enabled = false;
+		setUIState(UIStates.UI_INGAME_PAUSE);
 		setIsGamePaused(true);
 		GameManager.getInstance()._ingameHud.pauseButton.gameObject.SetActive(false);
 		pauseGamePanel.SetActive(true);
