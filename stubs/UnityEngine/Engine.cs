@@ -95,22 +95,16 @@ namespace UnityEngine
 					{
 						break;
 					}
-					if (method == "Awake")
-					{
-						if (component.awoken)
-						{
-							continue;
-						}
-						component.awoken = true;
-					}
-					else if (!component.awoken || (component is Behaviour behaviour && !behaviour.enabled) || component.started != (method != "Start"))
+					bool isEnabled = !(component is Behaviour behaviour) || behaviour.enabled;
+					bool isDue = method == "Awake" ? !component.awoken
+						: method == "Start" ? component.awoken && isEnabled && !component.started
+						: component.started && isEnabled;
+					if (!isDue)
 					{
 						continue;
 					}
-					else if (method == "Start")
-					{
-						component.started = true;
-					}
+					component.awoken = true;
+					component.started |= method == "Start";
 					call(component, method);
 				}
 			}

@@ -24,7 +24,7 @@ namespace UnityEngine
 			GameObject copy = gameObject.copy(copies);
 			foreach (Object part in copies.Values)
 			{
-				for (Type type = part.GetType(); part is Component && type.Assembly != typeof(Object).Assembly; type = type.BaseType)
+				for (Type type = part.GetType(); type.Assembly != typeof(Object).Assembly; type = type.BaseType)
 				{
 					foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
