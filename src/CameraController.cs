@@ -25,9 +25,9 @@ public class CameraController : MonoBehaviour
 	{
 		float y = base.transform.eulerAngles.y;
 		float y2 = cameraTarget.eulerAngles.y;
-		// Rotation is eased toward the target's yaw; a damping times frame delta of 1 or more
-		// snaps to it.
-		y = Mathf.Lerp(y, y2, rotationDamping * Time.deltaTime);
+		// Rotation is eased toward the target's yaw the short way round; a damping times frame
+		// delta of 1 or more snaps to it.
+		y = Mathf.LerpAngle(y, y2, rotationDamping * Time.deltaTime);
 		Quaternion rotation = base.transform.rotation;
 		rotation.y = y;
 		Quaternion quaternion = Quaternion.Euler(0f, y, 0f);

@@ -123,13 +123,14 @@ public class GameManager : MonoBehaviour
 		_ingameHud.setTime(num3, num2);
 		_ingameHud.setSpeed(m_Car.currentSpeed);
 		previousSecond = num2;
-		// Failure also disables this component, so the distance check below runs this frame only
-		// and success cannot follow later.
+		// Failure disables this component and returns, so success cannot follow in this frame or
+		// later.
 		if (timeLeft < 1 || m_Car.getDamageControl() == 0L)
 		{
 			_ingameHud.showMissionFailed();
 			base.enabled = false;
 			m_Car.forceStop();
+			return;
 		}
 		float num4 = Vector3.Distance(carObject.transform.localPosition, targetPosition);
 		// The target counts as reached within 7 units of its position.

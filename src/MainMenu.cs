@@ -181,12 +181,13 @@ public class MainMenu : MonoBehaviour {
 
 	/// <summary>
 	/// Unlocks the next vehicle only when the newest unlocked vehicle is active and both its speed
-	/// and torque are maxed. vehiclesLayout needs a child at the new index.
+	/// and torque are maxed. The last vehicle in vehiclesLayout unlocks nothing.
 	/// </summary>
 	private void updateUnlocks(){
 		if (GameManager.getInstance ().userVehicles [activeVehicle].speedIndex >= GameManager.getInstance ().userVehicles [activeVehicle].speedSteps
 			&& GameManager.getInstance ().userVehicles [activeVehicle].torqueIndex >= GameManager.getInstance ().userVehicles [activeVehicle].torqueSteps
-			&& activeVehicle == (GameManager.getInstance ().userGameData.vehiclesUnlocked-1)) {
+			&& activeVehicle == (GameManager.getInstance ().userGameData.vehiclesUnlocked-1)
+			&& GameManager.getInstance ().userGameData.vehiclesUnlocked < vehiclesLayout.childCount) {
 			GameManager.getInstance ().userGameData.vehiclesUnlocked++;
 			GameManager.getInstance ().saveUserData ();
 			Transform vehicleChild = vehiclesLayout.GetChild (GameManager.getInstance ().userGameData.vehiclesUnlocked-1);

@@ -10,6 +10,7 @@ public class MinimapManger : MonoBehaviour {
 	}
 	public GameObject miniMap;
 	public MinimapItem[] minimapItems;
+	private Texture mapTexture;
 	// Use this for initialization
 	void Start () {
 	
@@ -43,10 +44,14 @@ public class MinimapManger : MonoBehaviour {
 		if (miniMap.GetComponent<Renderer>().sharedMaterial != null) {
 			// Level is zero-based and map names start at 1, so level 0 loads level_1. Writing to
 			// sharedMaterial changes every renderer sharing that material.
-			Texture m_PlayerMapAsset = Instantiate(Resources.Load("ingame/maps/level_"+(level+1),typeof(Texture)))as Texture;
+			Object mapAsset = Resources.Load("ingame/maps/level_"+(level+1),typeof(Texture));
+			Texture m_PlayerMapAsset = mapAsset != null ? Instantiate(mapAsset) as Texture : null;
 			if (m_PlayerMapAsset != null) {
 				if (miniMap.GetComponent<Renderer>() != null) {
 					if (miniMap.GetComponent<Renderer>().sharedMaterial != null) {
+						// The previous level's copy is released before its replacement is shown.
+						DestroyObject(mapTexture);
+						mapTexture = m_PlayerMapAsset;
 						miniMap.GetComponent<Renderer>().sharedMaterial.mainTexture = m_PlayerMapAsset;
 					} else {
 						Debug.Log ("shared material not found");

@@ -120,8 +120,12 @@ public class GameTests : IDisposable
 		Assert.Contains("time: Time : 1 : 0", screen(game));
 		Assert.Equal(70f, car.topSpeed);
 		Assert.Equal(50f, car.maxTourque);
-		game = start("wait 0.2", "click Start");
+		// A level with no map texture still starts.
+		game = start();
+		Resources.add("ingame/maps/level_1", null);
+		play(game, "wait 0.2", "click Start");
 		Assert.Contains("time: Time : 1 : 0", screen(game));
+		Assert.Contains("bombIcon: x 0 z 250", screen(game));
 	}
 
 	[Fact]
@@ -147,6 +151,8 @@ public class GameTests : IDisposable
 		Assert.True(car.transform.position.x > 0.5f);
 		play(game, "release RightArrow", "tilt -1", "wait 1");
 		Assert.True(car.transform.eulerAngles.y > 180f);
+		// Across the 0/360 yaw the camera stays behind the car.
+		Assert.True(Vector3.Dot(car.transform.position - GameManager.getInstance().cameraPivot.transform.position, car.transform.rotation * Vector3.forward) > 0f);
 		play(game, "hold Brake", "wait 1");
 		Assert.Equal(0f, car.currentSpeed);
 		play(game, "release Brake", "hold Reverse", "wait 1");
@@ -303,12 +309,17 @@ public class GameTests : IDisposable
 	{
 		save("usergamedata.dat", playedBefore + ",\"vehiclesUnlocked\":1,\"userCoins\":1000");
 		save("user_vehicle_0.dat", "\"speedSteps\":4,\"speedIndex\":3,\"torqueSteps\":4,\"torqueIndex\":4");
+		save("user_vehicle_1.dat", "\"speedSteps\":4,\"speedIndex\":3,\"torqueSteps\":4,\"torqueIndex\":4");
 		GameScene game = start("wait 0.2");
 		Assert.Contains("[UpgradeEngine] disabled", screen(game));
 		Assert.Contains("[vehicle_2] locked", screen(game));
 		play(game, "click UpgradeSpeed");
 		Assert.Contains("[UpgradeSpeed] disabled", screen(game));
 		Assert.Contains("[vehicle_2]", screen(game));
+		Assert.Contains("\"vehiclesUnlocked\":2", saved("usergamedata.dat"));
+		// Maxing the last vehicle is paid for and unlocks nothing.
+		play(game, "click vehicle_2", "click UpgradeSpeed");
+		Assert.Contains("coins: 700", screen(game));
 		Assert.Contains("\"vehiclesUnlocked\":2", saved("usergamedata.dat"));
 	}
 

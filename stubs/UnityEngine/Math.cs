@@ -103,6 +103,15 @@ namespace UnityEngine
 	{
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Math.Clamp(t, 0f, 1f);
 
+		/// <summary>
+		/// Lerp between angles in degrees, turning the short way round.
+		/// </summary>
+		public static float LerpAngle(float a, float b, float t)
+		{
+			float delta = ((b - a) % 360f + 360f) % 360f;
+			return a + (delta > 180f ? delta - 360f : delta) * Math.Clamp(t, 0f, 1f);
+		}
+
 		public static float Round(float f) => (float)Math.Round(f);
 	}
 
