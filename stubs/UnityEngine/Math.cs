@@ -109,7 +109,7 @@ namespace UnityEngine
 		public static float LerpAngle(float a, float b, float t)
 		{
 			float delta = ((b - a) % 360f + 360f) % 360f;
-			return a + (delta > 180f ? delta - 360f : delta) * Math.Clamp(t, 0f, 1f);
+			return Lerp(a, a + (delta > 180f ? delta - 360f : delta), t);
 		}
 
 		public static float Round(float f) => (float)Math.Round(f);
