@@ -171,14 +171,14 @@ public class CarController : MonoBehaviour
 			// no torque is applied and high-speed time counts instead.
 			if (currentSpeed < 30f)
 			{
-				wheelRL.motorTorque = motorTorque * (float)torqueDirection * 10f;
-				wheelRR.motorTorque = motorTorque * (float)torqueDirection * 10f;
+				wheelRL.motorTorque = motorTorque * torqueDirection * 10f;
+				wheelRR.motorTorque = motorTorque * torqueDirection * 10f;
 				updateTime += Time.fixedDeltaTime;
 			}
 			else
 			{
-				wheelRL.motorTorque = motorTorque * (float)torqueDirection;
-				wheelRR.motorTorque = motorTorque * (float)torqueDirection;
+				wheelRL.motorTorque = motorTorque * torqueDirection;
+				wheelRR.motorTorque = motorTorque * torqueDirection;
 			}
 		}
 		else
@@ -216,40 +216,39 @@ public class CarController : MonoBehaviour
 
 	private void updateEngineSound()
 	{
-		gearOffsetSpeed = topSpeed / (float)totalGears;
-		int num = currentGear;
+		gearOffsetSpeed = topSpeed / totalGears;
+		int previousGear = currentGear;
 		// The gear is the first index whose gearSpeeds entry is above the current speed; above the
 		// last entry the previous gear is kept.
 		for (int i = 0; i < gearSpeeds.Length; i++)
 		{
-			if (currentSpeed < (float)gearSpeeds[i])
+			if (currentSpeed < gearSpeeds[i])
 			{
 				currentGear = i;
 				break;
 			}
 		}
-		int num2 = 0;
-		int num3 = 0;
+		int lowerGearSpeed;
 		if (currentGear == 0)
 		{
-			num2 = 0;
+			lowerGearSpeed = 0;
 		}
 		else
 		{
-			num2 = gearSpeeds[currentGear - 1];
+			lowerGearSpeed = gearSpeeds[currentGear - 1];
 		}
-		num3 = gearSpeeds[currentGear];
+		int upperGearSpeed = gearSpeeds[currentGear];
 		// Pitch rises across a gear band from 1 to 1 + 0.2 * gear; in gear 2 with bands 20 to 40
 		// mph, 30 mph gives 1.2.
-		float num4 = (currentSpeed - (float)num2) * (0.2f * (float)currentGear) / (float)(num3 - num2) + 1f;
-		num4 = (float)Math.Round(num4, 2);
+		float gearPitch = (currentSpeed - lowerGearSpeed) * (0.2f * currentGear) / (upperGearSpeed - lowerGearSpeed) + 1f;
+		gearPitch = (float)Math.Round(gearPitch, 2);
 		if (canApplyTorque)
 		{
 			// The gear pitch is used only when not shifting down, so a falling gear drops pitch to
 			// 1.
-			if (currentSpeed > 5f && num <= currentGear)
+			if (currentSpeed > 5f && previousGear <= currentGear)
 			{
-				GetComponent<AudioSource>().pitch = num4;
+				GetComponent<AudioSource>().pitch = gearPitch;
 			}
 			else
 			{
@@ -265,7 +264,7 @@ public class CarController : MonoBehaviour
 	public void onReverseGear(bool isReverse)
 	{
 		activateReverseGear = isReverse;
-		torqueDirection = ((!isReverse) ? 1 : (-1));
+		torqueDirection = isReverse ? -1 : 1;
 	}
 
 	public void onApplyBrake(bool apply)
@@ -307,7 +306,7 @@ public class CarController : MonoBehaviour
 		{
 			currentDamageControl = 0L;
 		}
-		GameManager.getInstance().damageControlFill.fillAmount = (float)currentDamageControl / (float)maxDamageControl;
+		GameManager.getInstance().damageControlFill.fillAmount = (float)currentDamageControl / maxDamageControl;
 	}
 
 	public float getHighSpeedTime()
