@@ -23,20 +23,18 @@ public class CameraController : MonoBehaviour
 	/// </summary>
 	private void LateUpdate()
 	{
-		float y = base.transform.eulerAngles.y;
-		float y2 = cameraTarget.eulerAngles.y;
+		float yaw = transform.eulerAngles.y;
+		float targetYaw = cameraTarget.eulerAngles.y;
 		// Rotation is eased toward the target's yaw the short way round; a damping times frame
 		// delta of 1 or more snaps to it.
-		y = Mathf.LerpAngle(y, y2, rotationDamping * Time.deltaTime);
-		Quaternion rotation = base.transform.rotation;
-		rotation.y = y;
-		Quaternion quaternion = Quaternion.Euler(0f, y, 0f);
+		yaw = Mathf.LerpAngle(yaw, targetYaw, rotationDamping * Time.deltaTime);
+		Quaternion yawRotation = Quaternion.Euler(0f, yaw, 0f);
 		Vector3 position = cameraTarget.position;
 		// Places the camera cameraDistance behind the target along the eased yaw, ignoring its
 		// pitch and roll.
-		position -= quaternion * Vector3.forward * cameraDistance;
-		position.y = Mathf.Lerp(base.transform.position.y, position.y + cameraHeight, heightDamping * Time.deltaTime);
-		base.transform.position = position;
-		base.transform.LookAt(cameraTarget);
+		position -= yawRotation * Vector3.forward * cameraDistance;
+		position.y = Mathf.Lerp(transform.position.y, position.y + cameraHeight, heightDamping * Time.deltaTime);
+		transform.position = position;
+		transform.LookAt(cameraTarget);
 	}
 }

@@ -11,6 +11,6 @@ public class CarMovement : MonoBehaviour
 
 	private void Update()
 	{
-		base.transform.Translate(Vector3.forward * 0.5f);
+		transform.Translate(Vector3.forward * 0.5f);
 	}
 }
