@@ -116,25 +116,24 @@ public class GameManager : MonoBehaviour
 	{
 		// timeLeft counts down whole seconds: with 120 to reach and 45.7 elapsed it is 75, shown
 		// as 1:15.
-		int num = (int)countDownTimer;
-		timeLeft = timeToReach - num;
-		int num2 = timeLeft % 60;
-		int num3 = timeLeft / 60;
-		_ingameHud.setTime(num3, num2);
+		timeLeft = timeToReach - (int)countDownTimer;
+		int seconds = timeLeft % 60;
+		int minutes = timeLeft / 60;
+		_ingameHud.setTime(minutes, seconds);
 		_ingameHud.setSpeed(m_Car.currentSpeed);
-		previousSecond = num2;
+		previousSecond = seconds;
 		// Failure disables this component and returns, so success cannot follow in this frame or
 		// later.
 		if (timeLeft < 1 || m_Car.getDamageControl() == 0L)
 		{
 			_ingameHud.showMissionFailed();
-			base.enabled = false;
+			enabled = false;
 			m_Car.forceStop();
 			return;
 		}
-		float num4 = Vector3.Distance(carObject.transform.localPosition, targetPosition);
+		float distanceToTarget = Vector3.Distance(carObject.transform.localPosition, targetPosition);
 		// The target counts as reached within 7 units of its position.
-		if (num4 < 7f)
+		if (distanceToTarget < 7f)
 		{
 			_ingameHud.showMissionCompleted();
 			isLevelCompleted = true;
@@ -150,7 +149,7 @@ public class GameManager : MonoBehaviour
 				userGameData.levelsUnlocked = totalLevels;
 			}
 			saveUserData();
-			base.enabled = false;
+			enabled = false;
 		}
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
@@ -173,20 +172,20 @@ public class GameManager : MonoBehaviour
 
 	public void resetCarPosition()
 	{
-		RoadTrackParams component = environmentObj.GetComponent<RoadTrackParams>();
-		carObject.transform.localPosition = component.startPosition;
-		carObject.transform.localRotation = Quaternion.Euler(component.startRotation);
+		RoadTrackParams trackParams = environmentObj.GetComponent<RoadTrackParams>();
+		carObject.transform.localPosition = trackParams.startPosition;
+		carObject.transform.localRotation = Quaternion.Euler(trackParams.startRotation);
 		carObject.SetActive(true);
 	}
 
 	public void startGame()
 	{
 		Time.timeScale = 1f;
-		RoadTrackParams component = environmentObj.GetComponent<RoadTrackParams>();
-		carObject.transform.localPosition = component.startPosition;
-		carObject.transform.localRotation = Quaternion.Euler(component.startRotation);
-		targetPosition = component.endPosition;
-		timeToReach = component.timeToReach;
+		RoadTrackParams trackParams = environmentObj.GetComponent<RoadTrackParams>();
+		carObject.transform.localPosition = trackParams.startPosition;
+		carObject.transform.localRotation = Quaternion.Euler(trackParams.startRotation);
+		targetPosition = trackParams.endPosition;
+		timeToReach = trackParams.timeToReach;
 		countDownTimer = 0f;
 		timeLeft = timeToReach;
 		isLevelCompleted = false;
@@ -202,8 +201,8 @@ public class GameManager : MonoBehaviour
 		m_Car.maxTourque = userVehicle.minTorque + (userVehicle.maxTorque - userVehicle.minTorque) * userVehicle.torqueIndex / userVehicle.torqueSteps;
 		m_Car.startCar();
 		_ingameHud.gameObject.SetActive(true);
-		base.enabled = true;
-		GetComponent<MinimapManger>().buildMiniMap(component.trackSize, currentLevel);
+		enabled = true;
+		GetComponent<MinimapManger>().buildMiniMap(trackParams.trackSize, currentLevel);
 		GetComponent<MinimapManger>().enabled = true;
 		Vector3 localPosition = targetPosition;
 		localPosition.y = 2f;
@@ -241,7 +240,7 @@ public class GameManager : MonoBehaviour
 	{
 		if (environmentObj != null)
 		{
-			UnityEngine.Object.DestroyObject(environmentObj);
+			DestroyObject(environmentObj);
 		}
 		// Levels beyond the last one clamp to the last, so incrementing past the end replays it.
 		if (currentLevel > totalLevels - 1)
@@ -249,14 +248,14 @@ public class GameManager : MonoBehaviour
 			currentLevel = totalLevels - 1;
 		}
 		// Prefab names are 1-based while currentLevel and activeVehicle are 0-based.
-		environmentObj = (UnityEngine.Object.Instantiate(Resources.Load("prefs/levels/road_environment_" + (currentLevel + 1), typeof(GameObject))) as GameObject);
+		environmentObj = Instantiate(Resources.Load("prefs/levels/road_environment_" + (currentLevel + 1), typeof(GameObject))) as GameObject;
 		if (carObject != null)
 		{
-			UnityEngine.Object.DestroyObject(carObject);
+			DestroyObject(carObject);
 		}
-		int num = userGameData.activeVehicle + 1;
-		Debug.Log("activeVehicle = " + num);
-		carObject = (UnityEngine.Object.Instantiate(Resources.Load("prefs/vehicles/vehicle_" + num, typeof(GameObject))) as GameObject);
+		int vehicleNumber = userGameData.activeVehicle + 1;
+		Debug.Log("activeVehicle = " + vehicleNumber);
+		carObject = Instantiate(Resources.Load("prefs/vehicles/vehicle_" + vehicleNumber, typeof(GameObject))) as GameObject;
 		m_Car = carObject.GetComponent<CarController>();
 		carObject.SetActive(false);
 		// Minimap item 0 and the camera must point at the new car, because the old car object was
@@ -306,14 +305,14 @@ public class GameManager : MonoBehaviour
 
 	public void goToHome()
 	{
-		base.gameObject.GetComponent<UIcontroller>().showHome();
+		GetComponent<UIcontroller>().showHome();
 		carObject.SetActive(false);
-		UnityEngine.Object.DestroyObject(environmentObj);
+		DestroyObject(environmentObj);
 		environmentObj = null;
 		_ingameHud.pauseButton.gameObject.SetActive(false);
 		GetComponent<UIcontroller>().pauseGame.SetActive(true);
 		GetComponent<UIcontroller>().pauseGamePanel.SetActive(false);
-		base.enabled = false;
+		enabled = false;
 	}
 
 	/// <summary>
@@ -361,10 +360,10 @@ public class GameManager : MonoBehaviour
 		// index; userVehicles must already have that many entries.
 		for (int i = 0; i < 10; i++)
 		{
-			string text = Application.persistentDataPath + "/user_vehicle_" + i + ".dat";
-			if (File.Exists(text))
+			string path = Application.persistentDataPath + "/user_vehicle_" + i + ".dat";
+			if (File.Exists(path))
 			{
-				UserVehicle loadedVehicle = readJson<UserVehicle>(text);
+				UserVehicle loadedVehicle = readJson<UserVehicle>(path);
 				if (loadedVehicle != null)
 				{
 					userVehicles[i] = loadedVehicle;
@@ -375,15 +374,14 @@ public class GameManager : MonoBehaviour
 
 	public void saveVehicle(int vehicleId)
 	{
-		string text = Application.persistentDataPath + "/user_vehicle_" + vehicleId + ".dat";
-		File.WriteAllText(text, JsonUtility.ToJson(userVehicles[vehicleId]));
+		string path = Application.persistentDataPath + "/user_vehicle_" + vehicleId + ".dat";
+		File.WriteAllText(path, JsonUtility.ToJson(userVehicles[vehicleId]));
 	}
 
 	public void saveActiveVehicle()
 	{
-		string text = Application.persistentDataPath + "/user_vehicle_" + userGameData.activeVehicle + ".dat";
-		UserVehicle obj = userVehicles[userGameData.activeVehicle];
-		File.WriteAllText(text, JsonUtility.ToJson(obj));
+		string path = Application.persistentDataPath + "/user_vehicle_" + userGameData.activeVehicle + ".dat";
+		File.WriteAllText(path, JsonUtility.ToJson(userVehicles[userGameData.activeVehicle]));
 	}
 
 	public void saveAllVehicles()
@@ -391,8 +389,8 @@ public class GameManager : MonoBehaviour
 		// Stops at 10 to match the number of files loadUserVehicles reads back.
 		for (int i = 0; i < 10 && i < userVehicles.Count; i++)
 		{
-			string text = Application.persistentDataPath + "/user_vehicle_" + i + ".dat";
-			File.WriteAllText(text, JsonUtility.ToJson(userVehicles[i]));
+			string path = Application.persistentDataPath + "/user_vehicle_" + i + ".dat";
+			File.WriteAllText(path, JsonUtility.ToJson(userVehicles[i]));
 		}
 	}
 }
