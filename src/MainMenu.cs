@@ -138,8 +138,8 @@ public class MainMenu : MonoBehaviour {
 
 	private void updateFills(){
 		// The fill shows index + 1 out of steps; index 2 of 5 steps gives 0.6.
-		speedUpdateFill.fillAmount=(float)(GameManager.getInstance().userVehicles[activeVehicle].speedIndex+1)/(float)GameManager.getInstance().userVehicles[activeVehicle].speedSteps;
-		engineUpdateFill.fillAmount=(float)(GameManager.getInstance().userVehicles[activeVehicle].torqueIndex+1)/(float)GameManager.getInstance().userVehicles[activeVehicle].torqueSteps;
+		speedUpdateFill.fillAmount=(float)(GameManager.getInstance().userVehicles[activeVehicle].speedIndex+1)/GameManager.getInstance().userVehicles[activeVehicle].speedSteps;
+		engineUpdateFill.fillAmount=(float)(GameManager.getInstance().userVehicles[activeVehicle].torqueIndex+1)/GameManager.getInstance().userVehicles[activeVehicle].torqueSteps;
 		// Clamps a negative balance to 0 in memory before it is displayed.
 		if (GameManager.getInstance ().userGameData.userCoins < 0) {
 			GameManager.getInstance ().userGameData.userCoins = 0;
